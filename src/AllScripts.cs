@@ -127,16 +127,17 @@ public class AllScripts : MonoBehaviour
         PD.openedQR = PlayerPrefs.GetInt(Convert.ToString("openedQR"));
         PD.pEventIndex = PlayerPrefs.GetInt(Convert.ToString("pEventIndex"));
         PD.careerOver = PlayerPrefs.GetInt(Convert.ToString("pcareerOver"));
+		LoadTrackData();
 	}
 
 	public virtual void  LoadTrackData()
 	{
 		
-		PD.t1BL = PlayerPrefs.GetInt(Convert.ToString("t1BL"));
+		PD.t1BL = PlayerPrefs.GetFloat(Convert.ToString("t1BL"));
 		PD.t1tro = PlayerPrefs.GetInt(Convert.ToString("t1tro"));
-		PD.t2BL = PlayerPrefs.GetInt(Convert.ToString("t2BL"));
+		PD.t2BL = PlayerPrefs.GetFloat(Convert.ToString("t2BL"));
 		PD.t2tro = PlayerPrefs.GetInt(Convert.ToString("t2tro"));
-		PD.t3BL = PlayerPrefs.GetInt(Convert.ToString("t3BL"));
+		PD.t3BL = PlayerPrefs.GetFloat(Convert.ToString("t3BL"));
 		PD.t3tro = PlayerPrefs.GetInt(Convert.ToString("t3tro"));
 	}
 
@@ -146,15 +147,15 @@ public class AllScripts : MonoBehaviour
 	public virtual void  SaveTrackData()
 	{
 		
-		PlayerPrefs.SetInt(Convert.ToString("t1BL"), PD.t1BL);
+		PlayerPrefs.SetFloat(Convert.ToString("t1BL"), PD.t1BL);
 		
 		
 		
-		PlayerPrefs.SetInt(Convert.ToString("t2BL"), PD.t2BL);
+		PlayerPrefs.SetFloat(Convert.ToString("t2BL"), PD.t2BL);
 		
 		
 		
-		PlayerPrefs.SetInt(Convert.ToString("t3BL"), PD.t3BL);
+		PlayerPrefs.SetFloat(Convert.ToString("t3BL"), PD.t3BL);
 	}
 
 	public virtual void  Main()

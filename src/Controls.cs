@@ -15,6 +15,9 @@ public class Controls : MonoBehaviour
 
 	public virtual void  Update()
 	{
+		SetupAxis();
+		AS.sim.pS.abaccel = inputY;
+		AS.sim.pS.absteering = inputX;
 	}
 
 	/// <summary>

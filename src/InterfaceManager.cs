@@ -170,15 +170,15 @@ public class InterfaceManager : MonoBehaviour
 		offLaps.SetActive(false);
 		officialSet.SetActive(false);
 		isOfficial = false;
-		if (AS.sim.lapsToRace == AS.EM.eventLapsToRace)
+		if (AS.sim.lapsToRace == AS.EM.ceLaps)
 		{
 			offLaps.SetActive(true);
 		}
-		if (AS.RM.opNumb == AS.EM.eventNumbOps)
+		if (AS.RM.opNumb == AS.EM.ceOps)
 		{
 			offOps.SetActive(true);
 		}
-		if (AS.sim.lapsToRace == AS.EM.eventLapsToRace && AS.RM.opNumb == AS.EM.eventNumbOps)
+		if (AS.sim.lapsToRace == AS.EM.ceLaps && AS.RM.opNumb == AS.EM.ceOps)
 		{
 			isOfficial = true;
 			officialSet.SetActive(true);

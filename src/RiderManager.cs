@@ -118,6 +118,12 @@ public class RiderManager : MonoBehaviour
 	/// </summary>
 	public virtual void SetUpRiders()
 	{
+		pBikeColor = AS.PD.pBikecolor;
+
+		pRiderColor = AS.PD.pRidercolor;
+
+		pHelmetColor = AS.PD.pHelmetcolor;
+
 		// Copies cOptions so removals below never change the inspector array.
 		colorList = new Array((IEnumerable)cOptions);
 

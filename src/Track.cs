@@ -49,6 +49,8 @@ public class Track : MonoBehaviour
 
 		AS.sim.lastGate = lastGate;
 
+		AS.sim.holeGate = holeGate;
+
 		StartCoroutine(TrackLoaded());
 	}
 
