@@ -64,7 +64,7 @@ public static class Program
 			CnInputManager.axes["Horizontal"] = x;
 			CnInputManager.axes["Vertical"] = y;
 		}
-		else if (line.Trim() == "show")
+		else if (words.Length == 1 && words[0] == "show")
 		{
 			Show(GameObject.Find("UI").transform, "");
 			foreach (GameObject bike in new[] { AS.RM.pBikeObj, AS.RM.o1BikeObj, AS.RM.o2BikeObj, AS.RM.o3BikeObj })

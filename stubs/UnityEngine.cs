@@ -64,9 +64,12 @@ namespace UnityEngine
 
 		public static Quaternion Inverse(Quaternion q) => new(-q.x, -q.y, -q.z, q.w);
 
-		static Quaternion Turn(float degrees, Vector3 axis) => new(
-			axis.x * MathF.Sin(degrees * MathF.PI / 360), axis.y * MathF.Sin(degrees * MathF.PI / 360),
-			axis.z * MathF.Sin(degrees * MathF.PI / 360), MathF.Cos(degrees * MathF.PI / 360));
+		static Quaternion Turn(float degrees, Vector3 axis)
+		{
+			float half = degrees * MathF.PI / 360;
+			Vector3 v = axis * MathF.Sin(half);
+			return new(v.x, v.y, v.z, MathF.Cos(half));
+		}
 
 		// The engine's order: z first, then x, then y.
 		public static Quaternion Euler(float x, float y, float z) => Turn(y, Vector3.up) * Turn(x, Vector3.right) * Turn(z, Vector3.forward);
@@ -445,7 +448,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static IEnumerable<T> Active<T>() where T : class =>
+		public static List<T> Active<T>() where T : class =>
 			objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
 
 		static List<MonoBehaviour> Scripts() => objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
@@ -547,10 +550,11 @@ namespace UnityEngine
 				}
 				body.force = default;
 			}
-			List<Collider> colliders = Active<Collider>().ToList();
+			List<Collider> colliders = Active<Collider>();
 			foreach (Collider collider in colliders.Where(c => !c.isTrigger && Body(c) != null))
 			{
-				foreach (Collider trigger in colliders.Where(c => c.isTrigger && Body(c) != Body(collider)))
+				Rigidbody body = Body(collider);
+				foreach (Collider trigger in colliders.Where(c => c.isTrigger && Body(c) != body))
 				{
 					if (Vector3.Distance(collider.transform.position, trigger.transform.position) >= collider.radius + trigger.radius)
 					{
