@@ -179,7 +179,15 @@ namespace UnityEngine
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-		public void SetActive(bool value) => active = value;
+		/// <summary>A body on an object that goes inactive comes back at rest.</summary>
+		public void SetActive(bool value)
+		{
+			active = value;
+			if (!value && GetComponent<Rigidbody>() is Rigidbody body)
+			{
+				body.velocity = default;
+			}
+		}
 
 		public Component AddComponent(Type componentType)
 		{
@@ -523,8 +531,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Moves each non-kinematic body by its velocity, with its forces, drag and gravity down to
-		/// the ground at height 0, then sends OnTriggerEnter to a trigger's scripts when a collider
-		/// under a body comes to overlap it.
+		/// the ground at height 0, and holds a kinematic one at rest; then sends OnTriggerEnter to a
+		/// trigger's scripts when a collider under a body comes to overlap it.
 		/// </summary>
 		static void PhysicsStep()
 		{
@@ -547,6 +555,10 @@ namespace UnityEngine
 					}
 					body.velocity = v;
 					body.transform.position = p;
+				}
+				else
+				{
+					body.velocity = default;
 				}
 				body.force = default;
 			}

@@ -336,6 +336,7 @@ public class GameTests : IDisposable
 		Assert.All(Bikes, bike => Assert.Contains(bike.transform.position, gates));
 		Type("wait 2.1");
 		Assert.Equal("3", AS.IM.countD.text);
+		Assert.All(Bikes, bike => Assert.Contains(bike.transform.position, gates));
 		Until(() => AS.sim.raceGo);
 		Assert.Equal("GO", AS.IM.countD.text);
 	}
