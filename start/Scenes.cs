@@ -2,6 +2,7 @@
 // scene, with every reference the scripts take from the inspector set, and three stand-in courses.
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Scenes
@@ -167,8 +168,8 @@ public static class Scenes
 		foreach (string field in fields.Split(' '))
 		{
 			GameObject node = Node(field, parent);
-			Type type = owner.GetType().GetField(field).FieldType;
-			owner.GetType().GetField(field).SetValue(owner, type == typeof(GameObject) ? node : node.AddComponent(type));
+			FieldInfo info = owner.GetType().GetField(field);
+			info.SetValue(owner, info.FieldType == typeof(GameObject) ? node : node.AddComponent(info.FieldType));
 		}
 	}
 
