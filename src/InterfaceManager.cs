@@ -72,7 +72,7 @@ public class InterfaceManager : MonoBehaviour
 			}
 			if (AS.sim.plaps > 0)
 			{
-				plapLab.text = Convert.ToString("lap") + Convert.ToString(AS.sim.plaps) + Convert.ToString("/") + Convert.ToString(AS.sim.lapsToRace);
+				plapLab.text = Convert.ToString("lap") + Convert.ToString(AS.sim.plaps + 1) + Convert.ToString("/") + Convert.ToString(AS.sim.lapsToRace);
 			}
 			floatToFormat = AS.sim.runtime;
 			FormatTimeToString();

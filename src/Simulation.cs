@@ -207,18 +207,11 @@ public class Simulation : MonoBehaviour
 				}
 			}
 
-			// Starts the reset once; RePosePlayer sets posing, which blocks a second start while
-			// the first runs.
+			// Starts the reset once; RePosePlayer sets posing before its first wait, which blocks a
+			// second start while it runs.
 			if (pFoul && !posing)
 			{
 				StartCoroutine(RePosePlayer());
-			}
-
-			// This starts a new MoveToPosition every frame while posing is set, so several may
-			// lerp at once.
-			if (posing)
-			{
-				StartCoroutine(MoveToPosition());
 			}
 
 			// The parsing flag keeps one ParseInterval live, so positions refresh about every 3
@@ -526,6 +519,8 @@ public class Simulation : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator RePosePlayer()
 	{
+		posing = true;
+
 		yield return new WaitForSeconds(0.2f);
 
 		np = lastChk.transform.position;
@@ -544,7 +539,7 @@ public class Simulation : MonoBehaviour
 
 		playerObj.transform.rotation = lastChk.transform.rotation;
 
-		posing = true;
+		StartCoroutine(MoveToPosition());
 
 		yield return new WaitForSeconds(0.2f);
 

@@ -230,6 +230,8 @@ public class GameTests : IDisposable
 		Assert.False(AS.sim.pFoul || AS.IM.trackCut.activeSelf);
 		RideTo(GameObject.Find("wall"));
 		Assert.True(AS.sim.pFoul && AS.sim.pS.foul);
+		Until(() => !AS.sim.pFoul);
+		Assert.False(AS.sim.pS.m_Rigidbody.isKinematic);
 		Type("wait 1");
 		Assert.True(Vector3.Distance(AS.RM.pBikeObj.transform.position, points[2].transform.position) < 2);
 		Assert.Equal((3, false), (AS.sim.pTics, AS.sim.pFoul));
@@ -248,7 +250,7 @@ public class GameTests : IDisposable
 		}
 		RideTo(finish);
 		Assert.Equal(1, AS.sim.plaps);
-		Assert.Equal("lap1/4", AS.IM.plapLab.text);
+		Assert.Equal("lap2/4", AS.IM.plapLab.text);
 		Until(() => AS.sim.o1laps > 0 && AS.sim.o2laps > 0 && AS.sim.o3laps > 0);
 		Assert.Equal((1, 1, 1), (AS.sim.o1laps, AS.sim.o2laps, AS.sim.o3laps));
 	}
