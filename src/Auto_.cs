@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Auto_ : MonoBehaviour
@@ -29,28 +28,28 @@ public class Auto_ : MonoBehaviour
 		if (!AS.TM.testMode)
 		{
 			
-			if (!amPlayer && nwp < Extensions.get_length(AS.sim.wayPoints) && AS.TM.trackLoaded)
+			if (!amPlayer && nwp < AS.sim.wayPoints.Length && AS.TM.trackLoaded)
 			{
 				targetWP = AS.sim.wayPoints[nwp];
 			}
-			if (amPlayer && nwp < Extensions.get_length(AS.sim.wayPoints) && AS.TM.trackLoaded)
+			if (amPlayer && nwp < AS.sim.wayPoints.Length && AS.TM.trackLoaded)
 			{
 				targetWP = AS.sim.wayPoints[nwp];
 			}
 			// Past the last waypoint the index wraps to loopTo rather than 0, so start-straight
 			// points are skipped on later laps.
-			if (nwp == Extensions.get_length(AS.sim.wayPoints))
+			if (nwp == AS.sim.wayPoints.Length)
 			{
 				nwp = AS.sim.loopTo;
 				targetWP = AS.sim.wayPoints[nwp];
 			}
 			int nXt;
 			nXt = (nwp + 1);
-			if (nXt < Extensions.get_length(AS.sim.wayPoints))
+			if (nXt < AS.sim.wayPoints.Length)
 			{
 				aheadWP = AS.sim.wayPoints[nXt];
 			}
-			if (nXt >= Extensions.get_length(AS.sim.wayPoints))
+			if (nXt >= AS.sim.wayPoints.Length)
 			{
 				aheadWP = AS.sim.wayPoints[AS.sim.loopTo];
 			}

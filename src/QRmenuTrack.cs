@@ -1,7 +1,5 @@
-using Boo.Lang.Runtime;
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Serialized data for one track entry in the menu: race settings plus its NGUI labels, sprite and

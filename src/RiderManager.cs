@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
 
 [Serializable]
@@ -159,7 +157,7 @@ public class RiderManager : MonoBehaviour
 			// inclusive.
 			nc = NGUITools.RandomRange(0, colorListLength - 1);
 
-			op1BikeColor = RuntimeServices.UnboxInt32(colorList[nc]);
+			op1BikeColor = (int)colorList[nc];
 
 			colorList.RemoveAt(nc);
 
@@ -167,7 +165,7 @@ public class RiderManager : MonoBehaviour
 
 			nc = NGUITools.RandomRange(0, colorListLength - 1);
 
-			op2BikeColor = RuntimeServices.UnboxInt32(colorList[nc]);
+			op2BikeColor = (int)colorList[nc];
 
 			colorList.RemoveAt(nc);
 
@@ -175,7 +173,7 @@ public class RiderManager : MonoBehaviour
 
 			nc = NGUITools.RandomRange(0, colorListLength - 1);
 
-			op3BikeColor = RuntimeServices.UnboxInt32(colorList[nc]);
+			op3BikeColor = (int)colorList[nc];
 
 			colorList.RemoveAt(nc);
 
@@ -218,21 +216,11 @@ public class RiderManager : MonoBehaviour
 	{
 		gatePick = NGUITools.RandomRange(0, gateList.length - 1);
 
-		RiderManager riderManager = this;
+		obj = (GameObject)gateList[gatePick];
 
-		// UnityScript Array holds objects, so non-GameObject entries are coerced before the cast.
-		object obj = gateList[gatePick];
+		pBikeObj.transform.position = obj.transform.position;
 
-		if (!(obj is GameObject))
-		{
-			obj = RuntimeServices.Coerce(obj, typeof(GameObject));
-		}
-
-		riderManager.obj = (GameObject)obj;
-
-		pBikeObj.transform.position = riderManager.obj.transform.position;
-
-		pBikeObj.transform.rotation = riderManager.obj.transform.rotation;
+		pBikeObj.transform.rotation = obj.transform.rotation;
 
 		gateList.RemoveAt(gatePick);
 
@@ -245,20 +233,11 @@ public class RiderManager : MonoBehaviour
 	{
 		gatePick = NGUITools.RandomRange(0, gateList.length - 1);
 
-		RiderManager riderManager = this;
+		obj = (GameObject)gateList[gatePick];
 
-		object obj = gateList[gatePick];
+		o1BikeObj.transform.position = obj.transform.position;
 
-		if (!(obj is GameObject))
-		{
-			obj = RuntimeServices.Coerce(obj, typeof(GameObject));
-		}
-
-		riderManager.obj = (GameObject)obj;
-
-		o1BikeObj.transform.position = riderManager.obj.transform.position;
-
-		o1BikeObj.transform.rotation = riderManager.obj.transform.rotation;
+		o1BikeObj.transform.rotation = obj.transform.rotation;
 
 		gateList.RemoveAt(gatePick);
 
@@ -271,20 +250,11 @@ public class RiderManager : MonoBehaviour
 	{
 		gatePick = NGUITools.RandomRange(0, gateList.length - 1);
 
-		RiderManager riderManager = this;
+		obj = (GameObject)gateList[gatePick];
 
-		object obj = gateList[gatePick];
+		o2BikeObj.transform.position = obj.transform.position;
 
-		if (!(obj is GameObject))
-		{
-			obj = RuntimeServices.Coerce(obj, typeof(GameObject));
-		}
-
-		riderManager.obj = (GameObject)obj;
-
-		o2BikeObj.transform.position = riderManager.obj.transform.position;
-
-		o2BikeObj.transform.rotation = riderManager.obj.transform.rotation;
+		o2BikeObj.transform.rotation = obj.transform.rotation;
 
 		gateList.RemoveAt(gatePick);
 
@@ -297,20 +267,11 @@ public class RiderManager : MonoBehaviour
 	{
 		gatePick = NGUITools.RandomRange(0, gateList.length - 1);
 
-		RiderManager riderManager = this;
+		obj = (GameObject)gateList[gatePick];
 
-		object obj = gateList[gatePick];
+		o3BikeObj.transform.position = obj.transform.position;
 
-		if (!(obj is GameObject))
-		{
-			obj = RuntimeServices.Coerce(obj, typeof(GameObject));
-		}
-
-		riderManager.obj = (GameObject)obj;
-
-		o3BikeObj.transform.position = riderManager.obj.transform.position;
-
-		o3BikeObj.transform.rotation = riderManager.obj.transform.rotation;
+		o3BikeObj.transform.rotation = obj.transform.rotation;
 
 		gateList.RemoveAt(gatePick);
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
 
 [Serializable]
@@ -360,7 +358,7 @@ public class Simulation : MonoBehaviour
 		// Sorted ascending, so index 0 is last place and index 3 is first.
 		array.Sort();
 
-		bool flag = RuntimeServices.EqualityOperator(pDscore, array[0]);
+		bool flag = pDscore == (float)array[0];
 
 		// With fewer rivals the unused ones still hold scores, so the player's lowest slot is
 		// remapped to the real last place: 2 for one rival, 3 for two.
@@ -390,7 +388,7 @@ public class Simulation : MonoBehaviour
 			}
 		}
 
-		flag = RuntimeServices.EqualityOperator(pDscore, array[1]);
+		flag = pDscore == (float)array[1];
 
 		if (flag)
 		{
@@ -404,7 +402,7 @@ public class Simulation : MonoBehaviour
 			}
 		}
 
-		flag = RuntimeServices.EqualityOperator(pDscore, array[2]);
+		flag = pDscore == (float)array[2];
 
 		if (flag)
 		{
@@ -412,7 +410,7 @@ public class Simulation : MonoBehaviour
 		}
 
 		// Checks run in order, so when scores tie the later, higher place wins.
-		flag = RuntimeServices.EqualityOperator(pDscore, array[3]);
+		flag = pDscore == (float)array[3];
 
 		if (flag)
 		{
@@ -423,28 +421,28 @@ public class Simulation : MonoBehaviour
 		// opNumb.
 		array.Sort();
 
-		flag = RuntimeServices.EqualityOperator(o1Dscore, array[0]);
+		flag = o1Dscore == (float)array[0];
 
 		if (flag)
 		{
 			o1pos = 4;
 		}
 
-		flag = RuntimeServices.EqualityOperator(o1Dscore, array[1]);
+		flag = o1Dscore == (float)array[1];
 
 		if (flag)
 		{
 			o1pos = 3;
 		}
 
-		flag = RuntimeServices.EqualityOperator(o1Dscore, array[2]);
+		flag = o1Dscore == (float)array[2];
 
 		if (flag)
 		{
 			o1pos = 2;
 		}
 
-		flag = RuntimeServices.EqualityOperator(o1Dscore, array[3]);
+		flag = o1Dscore == (float)array[3];
 
 		if (flag)
 		{
@@ -453,28 +451,28 @@ public class Simulation : MonoBehaviour
 
 		array.Sort();
 
-		flag = RuntimeServices.EqualityOperator(o2Dscore, array[0]);
+		flag = o2Dscore == (float)array[0];
 
 		if (flag)
 		{
 			o2pos = 4;
 		}
 
-		flag = RuntimeServices.EqualityOperator(o2Dscore, array[1]);
+		flag = o2Dscore == (float)array[1];
 
 		if (flag)
 		{
 			o2pos = 3;
 		}
 
-		flag = RuntimeServices.EqualityOperator(o2Dscore, array[2]);
+		flag = o2Dscore == (float)array[2];
 
 		if (flag)
 		{
 			o2pos = 2;
 		}
 
-		flag = RuntimeServices.EqualityOperator(o2Dscore, array[3]);
+		flag = o2Dscore == (float)array[3];
 
 		if (flag)
 		{
@@ -483,28 +481,28 @@ public class Simulation : MonoBehaviour
 
 		array.Sort();
 
-		flag = RuntimeServices.EqualityOperator(o3Dscore, array[0]);
+		flag = o3Dscore == (float)array[0];
 
 		if (flag)
 		{
 			o3pos = 4;
 		}
 
-		flag = RuntimeServices.EqualityOperator(o3Dscore, array[1]);
+		flag = o3Dscore == (float)array[1];
 
 		if (flag)
 		{
 			o3pos = 3;
 		}
 
-		flag = RuntimeServices.EqualityOperator(o3Dscore, array[2]);
+		flag = o3Dscore == (float)array[2];
 
 		if (flag)
 		{
 			o3pos = 2;
 		}
 
-		flag = RuntimeServices.EqualityOperator(o3Dscore, array[3]);
+		flag = o3Dscore == (float)array[3];
 
 		if (flag)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for UnityScript.Lang: its growable Array over a list, and the length of a plain array.
+// Stand-in for UnityScript.Lang: its growable Array over a list.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,10 +22,5 @@ namespace UnityScript.Lang
 		public void RemoveAt(int index) => items.RemoveAt(index);
 
 		public void Sort() => items.Sort(Comparer<object>.Default);
-	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array array) => array.Length;
 	}
 }
