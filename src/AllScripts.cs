@@ -102,14 +102,14 @@ public class AllScripts : MonoBehaviour
 
 	public virtual void  SaveGameData()
 	{
-		PlayerPrefs.SetString(Convert.ToString("PlayerName"), PD.pName);
-        PlayerPrefs.SetInt(Convert.ToString("pBikecolor"), PD.pBikecolor);
-        PlayerPrefs.SetInt(Convert.ToString("pRidercolor"), PD.pRidercolor);
-        PlayerPrefs.SetInt(Convert.ToString("pHelmetcolor"), PD.pHelmetcolor);
-        PlayerPrefs.SetInt(Convert.ToString("pDiv"), PD.pDiv);
-        PlayerPrefs.SetInt(Convert.ToString("pEventIndex"), PD.pEventIndex);
-        PlayerPrefs.SetInt(Convert.ToString("openedQR"), PD.openedQR);
-        PlayerPrefs.SetInt(Convert.ToString("pcareerOver"), PD.careerOver);
+		PlayerPrefs.SetString("PlayerName", PD.pName);
+        PlayerPrefs.SetInt("pBikecolor", PD.pBikecolor);
+        PlayerPrefs.SetInt("pRidercolor", PD.pRidercolor);
+        PlayerPrefs.SetInt("pHelmetcolor", PD.pHelmetcolor);
+        PlayerPrefs.SetInt("pDiv", PD.pDiv);
+        PlayerPrefs.SetInt("pEventIndex", PD.pEventIndex);
+        PlayerPrefs.SetInt("openedQR", PD.openedQR);
+        PlayerPrefs.SetInt("pcareerOver", PD.careerOver);
 	}
 
 	
@@ -119,26 +119,26 @@ public class AllScripts : MonoBehaviour
 	/// </summary>
 	public virtual void  LoadGameData()
 	{
-		PD.pName = PlayerPrefs.GetString(Convert.ToString("PlayerName"));
-        PD.pBikecolor = PlayerPrefs.GetInt(Convert.ToString("pBikecolor"));
-        PD.pRidercolor = PlayerPrefs.GetInt(Convert.ToString("pRidercolor"));
-        PD.pHelmetcolor = PlayerPrefs.GetInt(Convert.ToString("pHelmetcolor"));
-        PD.pDiv = PlayerPrefs.GetInt(Convert.ToString("pDiv"));
-        PD.openedQR = PlayerPrefs.GetInt(Convert.ToString("openedQR"));
-        PD.pEventIndex = PlayerPrefs.GetInt(Convert.ToString("pEventIndex"));
-        PD.careerOver = PlayerPrefs.GetInt(Convert.ToString("pcareerOver"));
+		PD.pName = PlayerPrefs.GetString("PlayerName");
+        PD.pBikecolor = PlayerPrefs.GetInt("pBikecolor");
+        PD.pRidercolor = PlayerPrefs.GetInt("pRidercolor");
+        PD.pHelmetcolor = PlayerPrefs.GetInt("pHelmetcolor");
+        PD.pDiv = PlayerPrefs.GetInt("pDiv");
+        PD.openedQR = PlayerPrefs.GetInt("openedQR");
+        PD.pEventIndex = PlayerPrefs.GetInt("pEventIndex");
+        PD.careerOver = PlayerPrefs.GetInt("pcareerOver");
 		LoadTrackData();
 	}
 
 	public virtual void  LoadTrackData()
 	{
 		
-		PD.t1BL = PlayerPrefs.GetFloat(Convert.ToString("t1BL"));
-		PD.t1tro = PlayerPrefs.GetInt(Convert.ToString("t1tro"));
-		PD.t2BL = PlayerPrefs.GetFloat(Convert.ToString("t2BL"));
-		PD.t2tro = PlayerPrefs.GetInt(Convert.ToString("t2tro"));
-		PD.t3BL = PlayerPrefs.GetFloat(Convert.ToString("t3BL"));
-		PD.t3tro = PlayerPrefs.GetInt(Convert.ToString("t3tro"));
+		PD.t1BL = PlayerPrefs.GetFloat("t1BL");
+		PD.t1tro = PlayerPrefs.GetInt("t1tro");
+		PD.t2BL = PlayerPrefs.GetFloat("t2BL");
+		PD.t2tro = PlayerPrefs.GetInt("t2tro");
+		PD.t3BL = PlayerPrefs.GetFloat("t3BL");
+		PD.t3tro = PlayerPrefs.GetInt("t3tro");
 	}
 
 	/// <summary>
@@ -147,15 +147,15 @@ public class AllScripts : MonoBehaviour
 	public virtual void  SaveTrackData()
 	{
 		
-		PlayerPrefs.SetFloat(Convert.ToString("t1BL"), PD.t1BL);
+		PlayerPrefs.SetFloat("t1BL", PD.t1BL);
 		
 		
 		
-		PlayerPrefs.SetFloat(Convert.ToString("t2BL"), PD.t2BL);
+		PlayerPrefs.SetFloat("t2BL", PD.t2BL);
 		
 		
 		
-		PlayerPrefs.SetFloat(Convert.ToString("t3BL"), PD.t3BL);
+		PlayerPrefs.SetFloat("t3BL", PD.t3BL);
 	}
 
 	public virtual void  Main()

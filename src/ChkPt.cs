@@ -20,7 +20,7 @@ public class ChkPt : MonoBehaviour
 	public bool handling;
 	public virtual void Awake()
 	{
-		AllScripts = GameObject.Find(Convert.ToString("AllScripts"));
+		AllScripts = GameObject.Find("AllScripts");
 		if (AllScripts != null)
 		{
 			AS = AllScripts.GetComponentInChildren<AllScripts>();

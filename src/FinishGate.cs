@@ -15,7 +15,7 @@ public class FinishGate : MonoBehaviour
 	public bool sawo3;
 	public virtual void Awake()
 	{
-		AllScripts = GameObject.Find(Convert.ToString("AllScripts"));
+		AllScripts = GameObject.Find("AllScripts");
 		if (AllScripts != null)
 		{
 			AS = AllScripts.GetComponentInChildren<AllScripts>();

@@ -67,11 +67,11 @@ public class InterfaceManager : MonoBehaviour
 			// Before the first finish-gate crossing the label shows lap 1.
 			if (AS.sim.plaps == 0)
 			{
-				plapLab.text = Convert.ToString("Lap") + Convert.ToString(1) + Convert.ToString("/") + Convert.ToString(AS.sim.lapsToRace);
+				plapLab.text = "Lap1/" + AS.sim.lapsToRace;
 			}
 			if (AS.sim.plaps > 0)
 			{
-				plapLab.text = Convert.ToString("lap") + Convert.ToString(AS.sim.plaps + 1) + Convert.ToString("/") + Convert.ToString(AS.sim.lapsToRace);
+				plapLab.text = "lap" + (AS.sim.plaps + 1) + "/" + AS.sim.lapsToRace;
 			}
 			floatToFormat = AS.sim.runtime;
 			FormatTimeToString();
@@ -83,19 +83,19 @@ public class InterfaceManager : MonoBehaviour
 				pos = AS.sim.ppos;
 				if (pos == 1)
 				{
-					pplaceLab.text = Convert.ToString(AS.sim.ppos) + Convert.ToString("st");
+					pplaceLab.text = AS.sim.ppos + "st";
 				}
 				else if (pos == 2)
 				{
-					pplaceLab.text = Convert.ToString(AS.sim.ppos) + Convert.ToString("nd");
+					pplaceLab.text = AS.sim.ppos + "nd";
 				}
 				else if (pos == 3)
 				{
-					pplaceLab.text = Convert.ToString(AS.sim.ppos) + Convert.ToString("rd");
+					pplaceLab.text = AS.sim.ppos + "rd";
 				}
 				else if (pos == 4)
 				{
-					pplaceLab.text = Convert.ToString(AS.sim.ppos) + Convert.ToString("th");
+					pplaceLab.text = AS.sim.ppos + "th";
 				}
 			}
 		}
@@ -142,7 +142,7 @@ public class InterfaceManager : MonoBehaviour
 		{
 			AS.RM.opNumb = 0;
 		}
-		numOpsLab.text = Convert.ToString(string.Empty) + Convert.ToString(AS.RM.opNumb);
+		numOpsLab.text = AS.RM.opNumb.ToString();
 		ParseOfficialSet();
 	}
 
@@ -156,7 +156,7 @@ public class InterfaceManager : MonoBehaviour
 		{
 			AS.sim.lapsToRace = 3;
 		}
-		numLapsLab.text = Convert.ToString(string.Empty) + Convert.ToString(AS.sim.lapsToRace);
+		numLapsLab.text = AS.sim.lapsToRace.ToString();
 		ParseOfficialSet();
 	}
 

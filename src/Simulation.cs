@@ -193,11 +193,11 @@ public class Simulation : MonoBehaviour
 		{
 			// Boost pushes forward and pitches the bike only under 23 speed units while rwdn is
 			// above zero; full torque is applied only on the ground.
-			if (boosting && pS.rwdn > 0 && !(pS.m_Rigidbody.velocity.magnitude >= (float)23))
+			if (boosting && pS.rwdn > 0 && !(pS.m_Rigidbody.velocity.magnitude >= 23))
 			{
-				pS.m_Rigidbody.AddForce(playerObj.transform.forward * (float)pS.playerBoost * (float)1200);
+				pS.m_Rigidbody.AddForce(playerObj.transform.forward * pS.playerBoost * 1200);
 
-				playerObj.transform.Rotate(Vector3.left * (float)200 * Time.deltaTime * (float)1);
+				playerObj.transform.Rotate(Vector3.left * 200 * Time.deltaTime);
 
 				if (!pS.inAir)
 				{
@@ -231,7 +231,7 @@ public class Simulation : MonoBehaviour
 			}
 
 			// The average always divides by 3, including riders that were never spawned.
-			davg = (o1Dscore + o2Dscore + o3Dscore) / (float)3;
+			davg = (o1Dscore + o2Dscore + o3Dscore) / 3;
 
 			diff = davg - pDscore;
 
@@ -254,7 +254,7 @@ public class Simulation : MonoBehaviour
 			{
 				opAdjust = 0.5f;
 
-				if (!(diff <= (float)7))
+				if (!(diff <= 7))
 				{
 					opAdjust = 0.2f;
 				}
@@ -284,7 +284,7 @@ public class Simulation : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator ParseInterval()
 	{
-		yield return new WaitForSeconds((float)3);
+		yield return new WaitForSeconds(3);
 
 		ParsePositions();
 
@@ -329,21 +329,21 @@ public class Simulation : MonoBehaviour
 	/// </summary>
 	public virtual void ParsePositions()
 	{
-		pdist = pAuto.dist2T * (float)0.01;
+		pdist = pAuto.dist2T * 0.01f;
 
-		o1dist = o1auto.dist2T * (float)0.01;
+		o1dist = o1auto.dist2T * 0.01f;
 
-		o2dist = o2auto.dist2T * (float)0.01;
+		o2dist = o2auto.dist2T * 0.01f;
 
-		o3dist = o3auto.dist2T * (float)0.01;
+		o3dist = o3auto.dist2T * 0.01f;
 
-		pDscore = (float)pTics - pdist;
+		pDscore = pTics - pdist;
 
-		o1Dscore = (float)o1Tics - o1dist;
+		o1Dscore = o1Tics - o1dist;
 
-		o2Dscore = (float)o2Tics - o2dist;
+		o2Dscore = o2Tics - o2dist;
 
-		o3Dscore = (float)o3Tics - o3dist;
+		o3Dscore = o3Tics - o3dist;
 
 		Array array = new Array();
 
@@ -597,7 +597,7 @@ public class Simulation : MonoBehaviour
 
 				hitObj = hit.transform.gameObject;
 
-				if (!(clickTime <= (float)0.3) && hit.transform.name != holdString)
+				if (!(clickTime <= 0.3f) && hit.transform.name != holdString)
 				{
 					doubleclick = false;
 
@@ -618,7 +618,7 @@ public class Simulation : MonoBehaviour
 					}
 				}
 
-				if (!(clickTime <= (float)0.3) && hit.transform.name == holdString)
+				if (!(clickTime <= 0.3f) && hit.transform.name == holdString)
 				{
 					doubleclick = false;
 

@@ -66,7 +66,7 @@ public class Track : MonoBehaviour
 		}
 
 		// The one-second wait lets the scene settle before SetUpRiders uses StartLocs.
-		yield return new WaitForSeconds((float)1);
+		yield return new WaitForSeconds(1);
 
 		AS.RM.SetUpRiders();
 
