@@ -43,8 +43,7 @@ public class Auto_ : MonoBehaviour
 				nwp = AS.sim.loopTo;
 				targetWP = AS.sim.wayPoints[nwp];
 			}
-			int nXt;
-			nXt = (nwp + 1);
+			int nXt = nwp + 1;
 			if (nXt < AS.sim.wayPoints.Length)
 			{
 				aheadWP = AS.sim.wayPoints[nXt];

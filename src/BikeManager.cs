@@ -13,26 +13,20 @@ public class BikeManager : MonoBehaviour
 	public GameObject[] helmets;
 	public virtual void  AllOff()
 	{
-		int x = 0;
 		GameObject[] bikeList = this.bikes;
 		for (int i = 0; i < bikeList.Length; i++)
 		{
 			bikeList[i].SetActive(false);
-			x++;
 		}
-		int n = 0;
 		GameObject[] riderList = this.riders;
 		for (int j = 0; j < riderList.Length; j++)
 		{
 			riderList[j].SetActive(false);
-			n++;
 		}
-		int z = 0;
 		GameObject[] helmetList = this.helmets;
 		for (int k = 0; k < helmetList.Length; k++)
 		{
 			helmetList[k].SetActive(false);
-			z++;
 		}
 	}
 

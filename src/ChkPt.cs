@@ -35,23 +35,17 @@ public class ChkPt : MonoBehaviour
 
 	public virtual void  FindIndex()
 	{
-		int a;
-		a = 0;
-		GameObject[] points = AS.sim.wayPoints;
-		for (int i = 0; i < points.Length; i++)
+		for (int i = 0; i < AS.sim.wayPoints.Length; i++)
 		{
-			if (gameObject == AS.sim.wayPoints[a])
+			if (gameObject == AS.sim.wayPoints[i])
 			{
-				myIndex = a;
+				myIndex = i;
 			}
-			a++;
 		}
 	}
 
 	public virtual void  Update()
 	{
-		int i = default(int);
-		i++;
 		if (AS != null && myIndex == -100 && AS.TM.trackLoaded)
 		{
 			myRot = transform.eulerAngles.y;

@@ -79,21 +79,19 @@ public class InterfaceManager : MonoBehaviour
 			// Position shows only after the holeshot gate is passed, and only for places 1 to 4.
 			if (AS.sim.wasHoleshot)
 			{
-				int pos;
-				pos = AS.sim.ppos;
-				if (pos == 1)
+				if (AS.sim.ppos == 1)
 				{
 					pplaceLab.text = AS.sim.ppos + "st";
 				}
-				else if (pos == 2)
+				else if (AS.sim.ppos == 2)
 				{
 					pplaceLab.text = AS.sim.ppos + "nd";
 				}
-				else if (pos == 3)
+				else if (AS.sim.ppos == 3)
 				{
 					pplaceLab.text = AS.sim.ppos + "rd";
 				}
-				else if (pos == 4)
+				else if (AS.sim.ppos == 4)
 				{
 					pplaceLab.text = AS.sim.ppos + "th";
 				}
@@ -230,11 +228,8 @@ public class InterfaceManager : MonoBehaviour
 		AS.RM.o3BMx.abaccel = 0;
 		AS.RM.pRB.isKinematic = true;
 		AS.IM.restartRace.SetActive(false);
-		float hiddenY;
-		hiddenY = -200;
-		Vector3 bikePos;
-		bikePos = AS.RM.pBikeObj.transform.position;
-		bikePos.y = hiddenY;
+		Vector3 bikePos = AS.RM.pBikeObj.transform.position;
+		bikePos.y = -200;
 		AS.RM.pBikeObj.transform.position = bikePos;
 		AS.sim.gate.GetComponent<Animation>().Play("gateSet");
 		AS.sim.ppos = 0;

@@ -187,25 +187,13 @@ public class RiderManager : MonoBehaviour
 		AS.sim.camTarget.transform.parent = AS.sim.playerObj.transform;
 
 		// Zeroes local x and z so the camera target sits over the bike; y is kept.
-		int num = 0;
-
 		Vector3 localPosition = AS.sim.camTarget.transform.localPosition;
 
-		int num2 = num;
+		localPosition.x = 0;
 
-		float x = localPosition.x = num2;
+		localPosition.z = 0;
 
-		Vector3 localPosition2 = AS.sim.camTarget.transform.localPosition = localPosition;
-
-		int num3 = 0;
-
-		Vector3 localPosition3 = AS.sim.camTarget.transform.localPosition;
-
-		int num4 = num3;
-
-		float z = localPosition3.z = num4;
-
-		Vector3 localPosition4 = AS.sim.camTarget.transform.localPosition = localPosition3;
+		AS.sim.camTarget.transform.localPosition = localPosition;
 	}
 
 	/// <summary>

@@ -308,17 +308,11 @@ public class Simulation : MonoBehaviour
 
 		if (randReactTimes)
 		{
-			int num = UnityEngine.Random.Range(0, rtimes.Length);
+			o1Rtime = rtimes[UnityEngine.Random.Range(0, rtimes.Length)];
 
-			o1Rtime = rtimes[num];
+			o2Rtime = rtimes[UnityEngine.Random.Range(0, rtimes.Length)];
 
-			int num2 = UnityEngine.Random.Range(0, rtimes.Length);
-
-			o2Rtime = rtimes[num2];
-
-			int num3 = UnityEngine.Random.Range(0, rtimes.Length);
-
-			o3Rtime = rtimes[num3];
+			o3Rtime = rtimes[UnityEngine.Random.Range(0, rtimes.Length)];
 		}
 	}
 
@@ -366,9 +360,7 @@ public class Simulation : MonoBehaviour
 		{
 			ppos = 4;
 
-			int num = AS.RM.opNumb;
-
-			switch (num)
+			switch (AS.RM.opNumb)
 			{
 			default:
 
@@ -394,9 +386,7 @@ public class Simulation : MonoBehaviour
 		{
 			ppos = 3;
 
-			int num2 = AS.RM.opNumb;
-
-			if (num2 == 1)
+			if (AS.RM.opNumb == 1)
 			{
 				ppos = 2;
 			}
@@ -527,13 +517,11 @@ public class Simulation : MonoBehaviour
 
 		pS.m_Rigidbody.isKinematic = true;
 
-		float y = np.y;
-
 		Vector3 position = playerObj.transform.position;
 
-		float y2 = position.y = y;
+		position.y = np.y;
 
-		Vector3 position2 = playerObj.transform.position = position;
+		playerObj.transform.position = position;
 
 		playerObj.transform.rotation = lastChk.transform.rotation;
 

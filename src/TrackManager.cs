@@ -83,14 +83,12 @@ public class TrackManager : MonoBehaviour {
 	}
 
 	public virtual void LoadTrack() {
-		//track load
 		AS.sim.opAdjust = 1;
 		testMode = false;
 		AS.IM.trackTestLabel.SetActive(false);
-		int trk = trackToLoad;
 		// Track 0 is the in-place practice area: no scene load, one rider with no opponents, and
 		// the player is released at once without a countdown.
-		if(trk == 0) {
+		if(trackToLoad == 0) {
 			testMode = true;
 			AS.RM.opNumb = 0;
 			AS.RM.SetUpRiders();
@@ -100,9 +98,9 @@ public class TrackManager : MonoBehaviour {
 			AS.IM.trackTestLabel.SetActive(true);
 			AS.sim.pS.okgo = true;
 		}
-		else if(trk == 1) {SceneManager.LoadSceneAsync("SX_a_LittleLoop");}
-		else if(trk == 2) {SceneManager.LoadSceneAsync("MX_SmallHills");}
-		else if(trk == 3) {SceneManager.LoadSceneAsync("MX_FoxWood");}
+		else if(trackToLoad == 1) {SceneManager.LoadSceneAsync("SX_a_LittleLoop");}
+		else if(trackToLoad == 2) {SceneManager.LoadSceneAsync("MX_SmallHills");}
+		else if(trackToLoad == 3) {SceneManager.LoadSceneAsync("MX_FoxWood");}
 	}
 
 	public virtual void DropGate() {
