@@ -32,11 +32,11 @@ public class TrackManager : MonoBehaviour {
 	public virtual void FormatTimeToString() {
 		// Splits seconds into minutes, seconds and two fractional digits; 83.47 gives "1:23.47".
 		// Digits are floored, not rounded, and a negative input gives negative parts.
-		int FT1L1 = Mathf.FloorToInt(floatToFormat/60);
-		int FT2L1 = Mathf.FloorToInt(floatToFormat%60);
-		int FT3L1 = Mathf.FloorToInt(((floatToFormat*10)%10));
-		int FT4L1 = Mathf.FloorToInt(((floatToFormat*100)%10));
-		formattedTimeString = string.Format("{0}:{1:00}.{2}{3}", FT1L1, FT2L1, FT3L1, FT4L1);
+		int min = Mathf.FloorToInt(floatToFormat/60);
+		int seconds = Mathf.FloorToInt(floatToFormat%60);
+		int fraction1 = Mathf.FloorToInt(((floatToFormat*10)%10));
+		int fraction2 = Mathf.FloorToInt(((floatToFormat*100)%10));
+		formattedTimeString = string.Format("{0}:{1:00}.{2}{3}", min, seconds, fraction1, fraction2);
 	}
 
 	public virtual void UpClass() {
